@@ -1081,7 +1081,7 @@ namespace Welririx.Billing {
 			if (strAction.Equals("ADDAPPROVALROLE"))
 			{
 				// if adding let edit role name
-				rslt += base.EnableControl("ebGroupName", true);
+				rslt += base.EnableControl("ebRoleName", true);
 			}
 		}
 		else
@@ -1712,8 +1712,8 @@ namespace Welririx.Billing {
 									drNewApprovalRoleEmployee["gcLastName"] = employee.Contact.Identity.LastName;
 									drNewApprovalRoleEmployee["gcFirstName"] = employee.Contact.Identity.FirstName;
 									drNewApprovalRoleEmployee["gcMiddleName"] = employee.Contact.Identity.MiddleName;
-									drNewApprovalRoleEmployee["gcSupervisor"] = employee.Supervisor;
-									drNewApprovalRoleEmployee["gcDepartment"] = employee.Department;
+									drNewApprovalRoleEmployee["gcSupervisor"] = employee.Supervisor.EmployeeID;
+									drNewApprovalRoleEmployee["gcDepartment"] = employee.Department.Description;
 									drNewApprovalRoleEmployee["gcStatus"] = ApprovalRoleEmployeeMode.ADD;
 
 									dtRoleEmployees.Rows.Add(drNewApprovalRoleEmployee);
