@@ -163,24 +163,30 @@ namespace Welririx.Core.Business
 
 		public Result Update()
 		{
-			DataRow row = Table.Rows.Find(PrimaryKey);
-			if (row == null)
+			return ChangeStoredRow(row =>
 			{
-				return new Result(this, 2018, ResultSeverity.Error, "The record was changed or removed.");
-			}
-			WriteRow(row);
-			return StoreCollections() + Provider.Save();
+				WriteRow(row);
+				return StoreCollections();
+			});
 		}
 
 		public Result Delete()
+		{
+			return ChangeStoredRow(row =>
+			{
+				row.Delete();
+				return Result.Success;
+			});
+		}
+
+		private Result ChangeStoredRow(Func<DataRow, Result> change)
 		{
 			DataRow row = Table.Rows.Find(PrimaryKey);
 			if (row == null)
 			{
 				return new Result(this, 2018, ResultSeverity.Error, "The record was changed or removed.");
 			}
-			row.Delete();
-			return Provider.Save();
+			return change(row) + Provider.Save();
 		}
 
 		public Result BeginTransaction()

@@ -276,23 +276,22 @@ namespace Welririx.UI.Web
 
 		protected Result SetControlValue(string name, object value)
 		{
-			WebControl control = FindControl(name);
-			if (control == null)
-			{
-				return new Result(this, 1, ResultSeverity.Error, "No control " + name);
-			}
-			control.Value = value;
-			return Result.Success;
+			return ChangeControl(name, control => control.Value = value);
 		}
 
 		protected Result EnableControl(string name, bool enabled)
+		{
+			return ChangeControl(name, control => control.Enabled = enabled);
+		}
+
+		private Result ChangeControl(string name, Action<WebControl> change)
 		{
 			WebControl control = FindControl(name);
 			if (control == null)
 			{
 				return new Result(this, 1, ResultSeverity.Error, "No control " + name);
 			}
-			control.Enabled = enabled;
+			change(control);
 			return Result.Success;
 		}
 
