@@ -130,7 +130,7 @@ namespace Welririx.Core.Business
 		/// <summary>
 		/// Back to the schema's column defaults.
 		/// </summary>
-		public virtual Result Clear()
+		public Result Clear()
 		{
 			foreach (DataColumn column in Table.Columns)
 			{
