@@ -391,6 +391,11 @@ namespace Welririx.UI.Web.Controls
 			return _grid.AddData(data);
 		}
 
+		public override string ToString()
+		{
+			return _grid.ID + " selected " + string.Join(", ", SelectedRows.Select(row => row.Cells[0].Value));
+		}
+
 		public class GridRow
 		{
 			internal GridRow(IEnumerable<GridCell> cells)

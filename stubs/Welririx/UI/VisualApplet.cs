@@ -115,12 +115,12 @@ namespace Welririx.UI.Web
 
 		protected Result SetViewPage(string url)
 		{
-			return OpenView(url, "SetViewPage");
+			return OpenView(url, "SetViewPage", string.Empty);
 		}
 
 		protected Result OpenModalWindow(string url, int width, int height, string title)
 		{
-			return OpenView(url, "OpenModalWindow", "\"" + title + "\"", width + "x" + height);
+			return OpenView(url, "OpenModalWindow", " \"" + title + "\" " + width + "x" + height);
 		}
 
 		protected Result SetViewTabTitle(string title)
@@ -172,10 +172,13 @@ namespace Welririx.UI.Web
 			return Result.Success;
 		}
 
-		private Result OpenView(string url, params string[] line)
+		/// <summary>
+		/// Opens the view on top, shows its bound values, then runs InitialLoad().
+		/// </summary>
+		private Result OpenView(string url, string verb, string details)
 		{
 			View view = ViewBuilder.Build(url, this);
-			WebSession.Open(view, string.Join(" ", line.Take(1).Concat(new[] { view.File }).Concat(line.Skip(1))));
+			WebSession.Open(view, verb + " " + view.File + details);
 			ShowValues(view);
 			return InitialLoad();
 		}
@@ -365,7 +368,8 @@ namespace Welririx.UI.Web
 			{
 				return Result.Success;
 			}
-			return Callback != null ? Callback(values) : WebSession.Return(values);
+			WebSession.Return(values);
+			return Callback != null ? Callback(values) : Result.Success;
 		}
 	}
 }

@@ -21,7 +21,7 @@ namespace Welririx.UI.Web
 		public List<string> Output { get; } = new List<string>();
 
 		/// <summary>
-		/// Whether the applet that was started has closed and returned.
+		/// Whether the last window has closed.
 		/// </summary>
 		public bool Ended { get; private set; }
 
@@ -104,13 +104,11 @@ namespace Welririx.UI.Web
 		}
 
 		/// <summary>
-		/// The started applet returned its values to the host.
+		/// A child applet returned its values to its caller, or to the host that started it.
 		/// </summary>
-		internal Result Return(object[] values)
+		internal void Return(object[] values)
 		{
 			Send("Returned " + (values.Length == 0 ? "nothing" : string.Join(", ", values.Select(v => "\"" + v + "\""))));
-			Ended = true;
-			return Result.Success;
 		}
 
 		/// <summary>
