@@ -1,7 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
-using Welririx.Billing;
 using Welririx.Core;
 using Welririx.UI.Web;
 using Xunit;

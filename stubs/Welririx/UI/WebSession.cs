@@ -1,7 +1,6 @@
 // Stand-in for the Welririx framework (Welririx.UI.Web): the runtime of one user's session with its browser.
 // It opens the applets' windows, fires the server rules the browser sends and carries out the commands the
 // pages send back, as the browser does; the host stand-in and the tests drive it.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
