@@ -223,9 +223,6 @@ namespace Welririx.Core.Business
 		}
 
 		/// <summary>
-		/// Called after a record was read: loads the child collections.
-		/// </summary>
-		/// <summary>
 		/// Runs OnLoaded after a record was read: the record was found, whatever its children.
 		/// </summary>
 		internal Result Loaded()
@@ -234,6 +231,9 @@ namespace Welririx.Core.Business
 			return rslt.IsSuccess ? Result.Success : rslt;
 		}
 
+		/// <summary>
+		/// Called after a record was read: loads the child collections.
+		/// </summary>
 		protected virtual Result OnLoaded()
 		{
 			Result rslt = Result.Success;
@@ -244,7 +244,7 @@ namespace Welririx.Core.Business
 			return rslt;
 		}
 
-		protected virtual object GetColumn(string column)
+		private object GetColumn(string column)
 		{
 			PropertyInfo property = GetType().GetProperty(column);
 			object value = property == null ? null : property.GetValue(this);

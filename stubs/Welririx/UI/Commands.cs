@@ -15,7 +15,15 @@ namespace Welririx.UI.Web.Controls
 
 		public override string ToString()
 		{
-			return GetType().Name + " " + string.Join(" ", _arguments.Select(a => a is string && ((string)a).Contains(" ") ? "\"" + a + "\"" : a));
+			return GetType().Name + " " + string.Join(" ", _arguments.Select(Quoted));
+		}
+
+		/// <summary>
+		/// A text with spaces in quotes, so that a line reads as its words.
+		/// </summary>
+		internal static object Quoted(object argument)
+		{
+			return argument is string && ((string)argument).Contains(" ") ? "\"" + argument + "\"" : argument;
 		}
 	}
 

@@ -211,7 +211,7 @@ namespace Welririx.UI.Web.Controls
 
 		public override string ToString()
 		{
-			return (ID.Contains(" ") ? "\"" + ID + "\"" : ID) + " \"" + Text + "\"" + (MightHaveChildren && Children.Count == 0 ? " +" : string.Empty)
+			return Command.Quoted(ID) + " \"" + Text + "\"" + (MightHaveChildren && Children.Count == 0 ? " +" : string.Empty)
 				+ (ContextMenu.Count > 0 ? " [" + string.Join(", ", ContextMenu.Select(menu => menu.Text)) + "]" : string.Empty);
 		}
 	}
