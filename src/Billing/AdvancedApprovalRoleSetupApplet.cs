@@ -552,7 +552,7 @@ namespace Welririx.Billing {
 
 		rslt += ParseNode("NODEAPPROVALROLESETUP", ref nodeInfo);
 
-		RefreshTree(nodeInfo);
+		rslt += RefreshTree(nodeInfo);
 		
 		return rslt;
 	}
@@ -1133,7 +1133,12 @@ namespace Welririx.Billing {
 			{
 				case APPROVAL_NODE_TYPE.Setup : 
 				{
-					rslt += GetCountNumber("ApprovalRole.ApprovalRoleKey", nodeInfo.NodeKey, out childCount);
+					Int32 childCountCategory = 0;
+
+					rslt += GetCountNumber("ApprovalRoleCategory.ParentCategory", Converter.CastToString(ROOT_NODE_KEY), out childCountCategory);
+					rslt += GetCountNumber("ApprovalRole.Category", Converter.CastToString(ROOT_NODE_KEY), out childCount);
+
+					childCount += childCountCategory;
 					break;
 				}
 				case APPROVAL_NODE_TYPE.Category : 
@@ -1770,7 +1775,7 @@ namespace Welririx.Billing {
 
 					if (rslt.IsSuccess)
 					{
-						if (validToDelete)
+						if (validToDelete || drToDelete["gcStatus"].Equals(Converter.CastToString(ApprovalRoleEmployeeMode.ADD)))
 						{
 							//If the status of the row is ADD then it will not be removed from the database so it should not be marked as deleted
 							if (drToDelete["gcStatus"].Equals(Converter.CastToString(ApprovalRoleEmployeeMode.ADD)))
@@ -2285,7 +2290,7 @@ namespace Welririx.Billing {
 				IApprovalRoleCollection oRoles = base.NewComponent<IApprovalRoleCollection>(this.CurrentUser);
 				oRoles.Category = catKey;
 
-				rslt = oRoles.Load(); 
+				rslt += oRoles.Load(); 
 				if (rslt.IsSuccess)
 				{
 					if (!rslt.IsNoDataFound)

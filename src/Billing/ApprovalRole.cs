@@ -27,7 +27,7 @@ namespace Welririx.Billing
 	}
 
 	/// <summary>
-	/// Approval role, a row of the ApprovalRole table; its employees are loaded with it.
+	/// Approval role, a row of the ApprovalRole table; its employees are loaded with it by BusinessComponent.OnLoaded.
 	/// </summary>
 	public class ApprovalRole : BusinessComponent, IApprovalRole
 	{

@@ -49,19 +49,26 @@ namespace Welririx.Billing.Tests
 		}
 
 		[Fact]
-		public void EmployeeWithNoSavedRoleCannotBeRemoved()
+		public void EmployeeJustAddedIsRemovedAndOneWithNoSavedRoleIsRefused()
 		{
-			AddRole("Approver", "Approves", 1);
+			AddRole("Approver", "Approves", 1, "E200");
 			Start(SETUP);
 			Menu("Role_0_1_Setup:0", "Open Role");
 			Do("AddEmployee");
 			Set("gEmployeeList", "select E400");
 			Do("OnSelect");
 
+			Set("gEmployees", "delete 1001");
+			Assert.DoesNotContain("CmdShowMessageBox", Do("DeleteEmployee"));
+			Assert.DoesNotContain("E400", Shown());
+
+			IApprovalRoleEmployee saved = ServerApplication.NewComponent<IApprovalRoleEmployee>();
+			saved.Load<IApprovalRoleEmployee>(e => e.Employee.EmployeeID == "E200");
+			saved.Delete();
 			Set("gEmployees", "delete 1000");
 
 			Assert.Contains("CmdShowMessageBox Error \"The employee can't be removed: the employee has no saved approval role.\"", Do("DeleteEmployee"));
-			Assert.Contains("E400", Shown());
+			Assert.Contains("E200", Shown());
 		}
 	}
 }

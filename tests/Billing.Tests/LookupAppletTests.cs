@@ -70,12 +70,13 @@ namespace Welririx.Billing.Tests
 		[Fact]
 		public void SelectingARoleReturnsItsNameAndACategoryIsRefused()
 		{
+			AddRole("Payer_Backup", "Pays when the payer is away", 1);
 			Start(LOOKUP);
 			Set("trApprovalRoles", "2");
 			Assert.Contains("CmdShowMessageBox Information \"The selection is not valid. Select an approval role from the tree.\"", Do("OnSelect"));
 
-			Set("trApprovalRoles", "TYPE_Payer");
-			Assert.Contains("Returned \"Payer\"", Do("OnSelect"));
+			Set("trApprovalRoles", "TYPE_Payer_Backup");
+			Assert.Contains("Returned \"Payer_Backup\"", Do("OnSelect"));
 			Assert.True(Session.Ended);
 		}
 

@@ -23,14 +23,11 @@ namespace Welririx.Billing.Tests
 		}
 
 		[Fact]
-		public void OpeningTheTabLeavesTheRootClosedWithoutRoles()
+		public void OpeningTheTabLeavesTheRootClosedWhenEmpty()
 		{
-			AddCategory("Finance", 1);
-
 			string output = Start(SETUP);
 
 			Assert.DoesNotContain("CmdTreeExpandNode", output);
-			Assert.DoesNotContain("Finance", output);
 		}
 
 		[Fact]

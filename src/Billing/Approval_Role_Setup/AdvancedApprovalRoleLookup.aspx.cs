@@ -459,7 +459,7 @@ namespace Welririx.Billing
             // initialize out parameters
             approvalRoleName = string.Empty;
 
-            string[] nodeParts = node.Split('_');
+            string[] nodeParts = node.Split(new char[] { '_' }, 2);
             if (nodeParts.Length == 2)
             {
                 approvalRoleName = nodeParts[1];
