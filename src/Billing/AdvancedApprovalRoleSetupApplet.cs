@@ -63,7 +63,7 @@ namespace Welririx.Billing {
 	}
 	protected override string PageUrl
 	{
-		get{return base.PagePath+"/SetupAdvancedApprovalRole.aspx";}
+		get{return base.PagePath+"/"+ADVANCED_APPROVAL_PAGE;}
 	}
 #endregion
 #region global var
@@ -500,7 +500,7 @@ namespace Welririx.Billing {
 					default:
 					{
 						//Otherwise, by default, it is the select Advance Approval Role for Setup Page
-                        rslt += SwapView("uccTypes", PagePath + "/SetupAdvancedApprovalRole_Blank.ascx");
+                        rslt += SwapView("uccTypes", PagePath + "/" + BLANK_PAGE);
 						break;
 					}
 				}		      
@@ -655,9 +655,9 @@ namespace Welririx.Billing {
                {
                     rslt += source.SelectCount(selectClause, whereClause, ref childCount);
                }
-               else { rslt += new Welririx.Core.Result(this, 1, ResultSeverity.Error, LoadLocalString("GetCountNumberUnabletoRunStatement")); }
+               else { rslt += new Welririx.Core.Result(this, ResultCodesApplet.FAILOperation, ResultSeverity.Error, LoadLocalString("GetCountNumberUnabletoRunStatement")); }
             }
-            else { rslt += new Welririx.Core.Result(this, 1, ResultSeverity.Error, LoadLocalString("GetCountNumberUnabletoLoadSchema")); }
+            else { rslt += new Welririx.Core.Result(this, ResultCodesApplet.FAILOperation, ResultSeverity.Error, LoadLocalString("GetCountNumberUnabletoLoadSchema")); }
          }
    
       return rslt;
@@ -1060,7 +1060,7 @@ namespace Welririx.Billing {
 		}
 		else
 		{
-			rslt += new Welririx.Core.Result(this, 1, ResultSeverity.Information, LoadLocalString("DisableGridUnabletoFindGridControl"));
+			rslt += new Welririx.Core.Result(this, ResultCodesApplet.FAILOperation, ResultSeverity.Information, LoadLocalString("DisableGridUnabletoFindGridControl"));
 		}
 
 		return rslt;
@@ -1086,7 +1086,7 @@ namespace Welririx.Billing {
 		}
 		else
 		{
-			rslt += new Welririx.Core.Result(this, 1, ResultSeverity.Error, LoadLocalString("RenderApprovalRolePageUnabletoGetSessionValue"));
+			rslt += new Welririx.Core.Result(this, ResultCodesApplet.FAILOperation, ResultSeverity.Error, LoadLocalString("RenderApprovalRolePageUnabletoGetSessionValue"));
 		}
 		#endregion
 
@@ -1170,7 +1170,7 @@ namespace Welririx.Billing {
 		}
 		else
 		{
-			rslt += new Welririx.Core.Result (this, 1, ResultSeverity.Information, LoadLocalString("CheckforChildrenErrorCheckingChildrenNode")); // Error
+			rslt += new Welririx.Core.Result(this, ResultCodesApplet.FAILOperation, ResultSeverity.Information, LoadLocalString("CheckforChildrenErrorCheckingChildrenNode")); // Error
 		}
 
 		return rslt;
@@ -1272,7 +1272,7 @@ namespace Welririx.Billing {
                             }
 							else
 							{
-								rslt += new Welririx.Core.Result( this, 5 , ResultSeverity.Error, LoadLocalString("OnLoadApprovalRolePopupUnabletoLoadObj") );
+								rslt += new Welririx.Core.Result(this, ResultCodesApplet.NOComponent, ResultSeverity.Error, LoadLocalString("OnLoadApprovalRolePopupUnabletoLoadObj") );
 							}
 
 							break;
@@ -1284,7 +1284,7 @@ namespace Welririx.Billing {
 			}
 			else
 			{
-				rslt += new Welririx.Core.Result( this, 5 , ResultSeverity.Error, LoadLocalString("OnLoadApprovalRolePopupUnabletoLoadObj") );
+				rslt += new Welririx.Core.Result(this, ResultCodesApplet.NOComponent, ResultSeverity.Error, LoadLocalString("OnLoadApprovalRolePopupUnabletoLoadObj") );
 			}
 
 		}
@@ -1298,7 +1298,7 @@ namespace Welririx.Billing {
 	public Welririx.Core.Result SaveCategory(string currentAction, string parentId, string nodeId)
 	{
 		Welririx.Core.Result rslt = Welririx.Core.Result.Success;
-		int parentKey = 1; // 1 is the root node key
+		int parentKey = ROOT_NODE_KEY;
 		string stateNodeId= NullDefault.StringDefault;
 		if (String.IsNullOrWhiteSpace(parentId) || parentId == ADVANCED_APPROVAL_SETUP_NODE_ID)
 		{
@@ -1352,7 +1352,7 @@ namespace Welririx.Billing {
 			}
 			else
 			{
-				rslt += new Welririx.Core.Result(this, 5, ResultSeverity.Error, LoadLocalString("SaveCategoryUnabletoLoadObj"));
+				rslt += new Welririx.Core.Result(this, ResultCodesApplet.NOComponent, ResultSeverity.Error, LoadLocalString("SaveCategoryUnabletoLoadObj"));
 			}
 
 			// Set session back to Approval Setup
@@ -1398,7 +1398,7 @@ namespace Welririx.Billing {
 			}
 			else
 			{
-				rslt += new Welririx.Core.Result(this, 1, ResultSeverity.Error, LoadLocalString("OnSaveRecordUnabletoGetSessionValue"));
+				rslt += new Welririx.Core.Result(this, ResultCodesApplet.FAILOperation, ResultSeverity.Error, LoadLocalString("OnSaveRecordUnabletoGetSessionValue"));
 			}
 
 			if (rslt.IsSuccess)
@@ -1499,7 +1499,7 @@ namespace Welririx.Billing {
 		}
 		else
 		{
-			rslt += new Welririx.Core.Result(this, 5, ResultSeverity.Error, LoadLocalString("OnSaveApprovalRoleRecordUnabletoLoadObj"));
+			rslt += new Welririx.Core.Result(this, ResultCodesApplet.NOComponent, ResultSeverity.Error, LoadLocalString("OnSaveApprovalRoleRecordUnabletoLoadObj"));
 		}
 		#endregion
 
@@ -1548,7 +1548,7 @@ namespace Welririx.Billing {
 		}
 		else
 		{
-			rslt += new Welririx.Core.Result(this, 1, ResultSeverity.Error, LoadLocalString("UpdateApprovalRoleEmployeeDataTableUnabletoGetSessionValue"));
+			rslt += new Welririx.Core.Result(this, ResultCodesApplet.FAILOperation, ResultSeverity.Error, LoadLocalString("UpdateApprovalRoleEmployeeDataTableUnabletoGetSessionValue"));
 		}
 
 		return rslt;
@@ -1656,7 +1656,7 @@ namespace Welririx.Billing {
 		}
 		else
 		{
-			rslt += new Welririx.Core.Result(this, 1, ResultSeverity.Error, LoadLocalString("DisplayMessageUnabletoReadResourceFile"));
+			rslt += new Welririx.Core.Result(this, ResultCodesApplet.FAILOperation, ResultSeverity.Error, LoadLocalString("DisplayMessageUnabletoReadResourceFile"));
 		}		
 		
 		return rslt;
@@ -1726,7 +1726,7 @@ namespace Welririx.Billing {
 							}
 							else
 							{
-								rslt += new Welririx.Core.Result(this, 1, ResultSeverity.Error, LoadLocalString("OnAddEmployeeUnabletoGetSessionValue"));
+								rslt += new Welririx.Core.Result(this, ResultCodesApplet.FAILOperation, ResultSeverity.Error, LoadLocalString("OnAddEmployeeUnabletoGetSessionValue"));
 							}
 						}
 						
@@ -1808,7 +1808,7 @@ namespace Welririx.Billing {
 				}
 				else
 				{
-					rslt += new Welririx.Core.Result(this, 1, ResultSeverity.Error, LoadLocalString("DeleteEmployeeUnabletoGetSessionValue"));
+					rslt += new Welririx.Core.Result(this, ResultCodesApplet.FAILOperation, ResultSeverity.Error, LoadLocalString("DeleteEmployeeUnabletoGetSessionValue"));
 				}
 			}
         
@@ -1816,7 +1816,7 @@ namespace Welririx.Billing {
 		else 
 		{
 			//Invalid control name specified in FindControl above.
-			rslt += new Welririx.Core.Result(this, 4, ResultSeverity.Error,LoadLocalString("UnabletoGetGridState")); 
+			rslt += new Welririx.Core.Result(this, ResultCodesApplet.NOGridState, ResultSeverity.Error,LoadLocalString("UnabletoGetGridState")); 
 		}
 
 		return rslt;
@@ -1848,7 +1848,7 @@ namespace Welririx.Billing {
 		}
 		else
 		{
-			rslt += new Welririx.Core.Result(this, 5, ResultSeverity.Error, LoadLocalString("ValidateApprovalRoleEmployeeUnabletoLoadCollectionFromDB"));
+			rslt += new Welririx.Core.Result(this, ResultCodesApplet.NOComponent, ResultSeverity.Error, LoadLocalString("ValidateApprovalRoleEmployeeUnabletoLoadCollectionFromDB"));
 		}
 
 		return rslt;
@@ -1922,7 +1922,7 @@ namespace Welririx.Billing {
 			}
 			else
 			{
-				rslt += new Welririx.Core.Result(this, 5, ResultSeverity.Error, LoadLocalString("LoadApprovalRoleEmployeeGridUnabletoLoadObj"));
+				rslt += new Welririx.Core.Result(this, ResultCodesApplet.NOComponent, ResultSeverity.Error, LoadLocalString("LoadApprovalRoleEmployeeGridUnabletoLoadObj"));
 			}
 
 			//Save DataTable to State
@@ -1979,7 +1979,7 @@ namespace Welririx.Billing {
 		}
 		catch (Exception ex)
 		{
-			rslt += new Welririx.Core.Result(this, 1, ResultSeverity.Error, LoadLocalString("CreateApprovalRoleEmployeeDataTableAddColumnsFailed"), ex);
+			rslt += new Welririx.Core.Result(this, ResultCodesApplet.FAILOperation, ResultSeverity.Error, LoadLocalString("CreateApprovalRoleEmployeeDataTableAddColumnsFailed"), ex);
 		}
        
 		// return result
@@ -2024,7 +2024,7 @@ namespace Welririx.Billing {
 		}
 		catch (Exception ex)
 		{
-			rslt += new Welririx.Core.Result(this, 1, ResultSeverity.Error, LoadLocalString("FillApprovalRoleEmployeeDataTableAddRowFailed"), ex);
+			rslt += new Welririx.Core.Result(this, ResultCodesApplet.FAILOperation, ResultSeverity.Error, LoadLocalString("FillApprovalRoleEmployeeDataTableAddRowFailed"), ex);
 		}
        
         // return result
@@ -2087,13 +2087,13 @@ namespace Welririx.Billing {
 				else
 				{
 					//Invalid control name specified in FindControl above.
-					rslt += new Welririx.Core.Result(this, 4,ResultSeverity.Error,LoadLocalString("UnabletoGetGridState")); 
+					rslt += new Welririx.Core.Result(this, ResultCodesApplet.NOGridState, ResultSeverity.Error,LoadLocalString("UnabletoGetGridState")); 
 				}
 			}
       	}
 		catch (Exception ex)
 		{
-			rslt += new Welririx.Core.Result(this, 1, ResultSeverity.Error, LoadLocalString("BindApprovalRoleEmployeesFailed"), ex);
+			rslt += new Welririx.Core.Result(this, ResultCodesApplet.FAILOperation, ResultSeverity.Error, LoadLocalString("BindApprovalRoleEmployeesFailed"), ex);
 		}
        
         return rslt;
@@ -2137,7 +2137,7 @@ namespace Welririx.Billing {
 		}			
 		else
 		{
-			rslt += new Welririx.Core.Result( this, 5 , ResultSeverity.Error, LoadLocalString("OnAddCategoryUnabletoLoadObj") );
+			rslt += new Welririx.Core.Result(this, ResultCodesApplet.NOComponent, ResultSeverity.Error, LoadLocalString("OnAddCategoryUnabletoLoadObj") );
 		}
 
 		return rslt;
@@ -2183,7 +2183,7 @@ namespace Welririx.Billing {
 				}
 				else
 				{
-					rslt += new Welririx.Core.Result(this, 5, ResultSeverity.Error, LoadLocalString("OnUpdateCategoryUnabletoLoadObj"));
+					rslt += new Welririx.Core.Result(this, ResultCodesApplet.NOComponent, ResultSeverity.Error, LoadLocalString("OnUpdateCategoryUnabletoLoadObj"));
 				}
 			}
 
