@@ -333,7 +333,6 @@ namespace Welririx.Billing {
 				if (currentAction != null)
 				{
 					string strCurrentAction= Converter.CastToString(currentAction).Trim().ToUpper();
-					string nodeText = string.Empty;
                
                     if (strCurrentAction.Equals("UPDATEAPPROVALROLE") || strCurrentAction.Equals("ADDAPPROVALROLE"))
                     {
@@ -366,7 +365,6 @@ namespace Welririx.Billing {
                                 else
                                 {
                                     // do not add because the users do not need the extra roles refresh only instead of add
-                                    string strNodeText = approvalRole.ApprovalRoleName;
                                     rslt += RefreshTreeAndMaintainSelection(selectedNodeInfo);
 					            }
 					        }
@@ -407,7 +405,6 @@ namespace Welririx.Billing {
                                 }
                                 else
                                 {
-                                    string strNodeText = approvalRoleCategory.CategoryName;
                                     rslt += RefreshTreeAndMaintainSelection(selectedNodeInfo);
 					            }
 					        }
@@ -820,7 +817,7 @@ namespace Welririx.Billing {
 		return rslt;
 	}
 
-	private Welririx.Core.Result AddCategoryChildNode(object category, string parentNodeID, out APPROVAL_NODE nodeInfo)
+	private Welririx.Core.Result AddCategoryChildNode(IApprovalRoleCategory approvalRoleCategory, string parentNodeID, out APPROVAL_NODE nodeInfo)
 	{
 		// Declare result. 
 		Welririx.Core.Result rslt = Welririx.Core.Result.Success;
@@ -828,7 +825,6 @@ namespace Welririx.Billing {
 		// Initialize nodeInfo
 		nodeInfo = new APPROVAL_NODE();
 
-		IApprovalRoleCategory approvalRoleCategory = (IApprovalRoleCategory)category;
         if (string.IsNullOrWhiteSpace(parentNodeID) && string.IsNullOrWhiteSpace(this._SelectedNode.NodeId))
 		{
 			//Handle this scenario: If the user right-clicks on a child node of Setup_0_0_0, then selects "Add
@@ -913,7 +909,6 @@ namespace Welririx.Billing {
 	{
 		// Declare result. 
 		Welririx.Core.Result rslt = Welririx.Core.Result.Success; 
-		string msgId = NullDefault.StringDefault;
 
 		switch (code)
 		{
@@ -1685,8 +1680,7 @@ namespace Welririx.Billing {
 		{
 			if(obj[0] is GridState)
 			{
-				ArrayList selectedKeys = new ArrayList();
-				selectedKeys = GetSelectedEmployeeKeys((GridState)(obj[0]));
+				ArrayList selectedKeys = GetSelectedEmployeeKeys((GridState)obj[0]);
 				if(selectedKeys != null)
 				{
 					if (selectedKeys.Count > 0)
@@ -2052,8 +2046,7 @@ namespace Welririx.Billing {
 
 			foundRows = dtApprovalRoleEmployees.Select(expression, "gcEmployeeID ASC");
 			
-			DataTable newDataTable = new DataTable();
-			newDataTable = dtApprovalRoleEmployees.Clone();
+			DataTable newDataTable = dtApprovalRoleEmployees.Clone();
 
 			foreach(DataRow dr in foundRows) {
 				newDataTable.Rows.Add(new object [] {
