@@ -48,7 +48,7 @@ namespace Welririx.Billing {
 	private const Int32 OPEN_CATEGORY_ACCESS_CODE = 47283;
 	private const string ADVANCED_APPROVAL_PAGE = "SetupAdvancedApprovalRole.aspx";
 	private const string BLANK_PAGE = "SetupAdvancedApprovalRole_Blank.ascx";
-	private const string PAGE_VIEW_GROUP = "ManageApprovalRoleSwap.ascx";
+	private const string MANAGE_APPROVAL_ROLE_SWAP_PAGE = "ManageApprovalRoleSwap.ascx";
 	private const string MANAGE_APPROVAL_ROLE_PAGE = "ManageApprovalRole.aspx";
 	private const string CATEGORY_DEF_PAGE = "ApprovalRoleCategoryDef.aspx";
 	private const int CATEGORY_WIDTH = 450;
@@ -485,7 +485,7 @@ namespace Welririx.Billing {
 				{
 					case APPROVAL_NODE_TYPE.Role : 
 					{
-						rslt += LoadSetupView(APPROVAL_ROLE, selectedNodekey, PAGE_VIEW_GROUP);
+						rslt += LoadSetupView(APPROVAL_ROLE, selectedNodekey, MANAGE_APPROVAL_ROLE_SWAP_PAGE);
 
 						//Load Grid
 						if (rslt.IsSuccess)
@@ -2144,11 +2144,11 @@ namespace Welririx.Billing {
 		Welririx.Core.Result rslt = Welririx.Core.Result.Success;
 
 		// get information from state
-		object tmpVal = this.GetStateValue(STATE_SELECTED_NODE_INFO);
+		object selectedNode = this.GetStateValue(STATE_SELECTED_NODE_INFO);
 
-		if (tmpVal != null)
+		if (selectedNode != null)
 		{
-			APPROVAL_NODE selectedNodeInfo = (APPROVAL_NODE)tmpVal;
+			APPROVAL_NODE selectedNodeInfo = (APPROVAL_NODE)selectedNode;
 			if ( !(string.IsNullOrWhiteSpace(selectedNodeInfo.NodeId)))
 			{
 				Int32 selectedNodeKey = Converter.CastToInt(selectedNodeInfo.NodeKey);
